@@ -244,8 +244,7 @@ namespace QData.Net.Dataset
             string typeinfo=column.DataType.ToString();
             typeinfo = typeinfo.ToLower();
             // Checked by substring of the lowered type name, so order decides: "System.Byte[]"
-            // matches "array" first, and Int16/Int32/Int64 reach none of the integer or long tests
-            // and fall through to STRING.
+            // matches "array" first.
             if (typeinfo.IndexOf("array") >= 0)
                 return QDataTypeEnum.QELEM_UDT;
             if (typeinfo.IndexOf("boolean") >= 0)
@@ -262,13 +261,13 @@ namespace QData.Net.Dataset
                 return QDataTypeEnum.QELEM_DECIMAL;
             if (typeinfo.IndexOf("double") >= 0)
                 return QDataTypeEnum.QELEM_DOUBLE;
-            if (typeinfo.IndexOf("integer") >= 0)
+            if (typeinfo.IndexOf("int32") >= 0)
                 return QDataTypeEnum.QELEM_INT;
-            if (typeinfo.IndexOf("long") >= 0)
+            if (typeinfo.IndexOf("int64") >= 0)
                 return QDataTypeEnum.QELEM_INT;
             if (typeinfo.IndexOf("object") >= 0)
                 return QDataTypeEnum.QELEM_UDT;
-            if (typeinfo.IndexOf("short") >= 0)
+            if (typeinfo.IndexOf("int16") >= 0)
                 return QDataTypeEnum.QELEM_SHORT;
             if (typeinfo.IndexOf("single") >= 0)
                 return QDataTypeEnum.QELEM_FLOAT;

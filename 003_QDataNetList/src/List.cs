@@ -246,7 +246,7 @@ namespace QData.Net.List
         {
             // Every column is reported as a string of length 256, since all values are the
             // subitems' text.
-            return QDataTypeEnum.QDATATYPE_STRING ;
+            return QDataTypeEnum.QELEM_STRING ;
         }
         internal int FieldLength(object vIndex)
         {

@@ -192,7 +192,7 @@ namespace QData.Net.Text
 		}
 		internal QDataTypeEnum FieldType(object vIndex)
 		{
-			return QDataTypeEnum.wchar;
+			return QDataTypeEnum.QELEM_WSTRING;
 		}
 		internal int FieldLength(object vIndex)
 		{
