@@ -1,0 +1,1 @@
+<%@ Application Inherits="test01.Global" %>
