@@ -4,6 +4,7 @@ using Xunit;
 
 namespace DriverTests
 {
+    [Collection("WinForms")]
     public class ListDriverTests
     {
         [Fact]
