@@ -71,16 +71,15 @@ namespace Example
 
         static void Print(IQRecordset rs)
         {
-            string line = "";
-            for (int i = 0; i < rs.Fields.Count; i++)
-                line += (i > 0 ? "\t" : "") + rs.Fields.get_Item(i).Name;
-            Console.WriteLine(line);
+            string[] cells = new string[rs.Fields.Count];
+            for (int i = 0; i < cells.Length; i++)
+                cells[i] = rs.Fields.get_Item(i).Name;
+            Console.WriteLine(string.Join("\t", cells));
             while (!rs.EOF)
             {
-                line = "";
-                for (int i = 0; i < rs.Fields.Count; i++)
-                    line += (i > 0 ? "\t" : "") + rs.get_Collect(i);
-                Console.WriteLine(line);
+                for (int i = 0; i < cells.Length; i++)
+                    cells[i] = Convert.ToString(rs.get_Collect(i));
+                Console.WriteLine(string.Join("\t", cells));
                 rs.MoveNext();
             }
         }
