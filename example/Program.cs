@@ -71,6 +71,11 @@ namespace Example
 
         static void Print(IQRecordset rs)
         {
+            if (rs == null)
+            {
+                Console.WriteLine("no recordset");
+                return;
+            }
             string[] cells = new string[rs.Fields.Count];
             for (int i = 0; i < cells.Length; i++)
                 cells[i] = rs.Fields.get_Item(i).Name;

@@ -7,10 +7,11 @@ namespace DriverTests
 {
     public class TextDriverTests
     {
-        // The driver lower-cases the path it is given, so the file name is kept lower-case.
         static string WriteFile(string text)
         {
-            string file = Path.Combine(Path.GetTempPath(), "qtext" + Guid.NewGuid().ToString("n") + ".txt");
+            string dir = Path.Combine(Path.GetTempPath(), "QText" + Guid.NewGuid().ToString("n"));
+            Directory.CreateDirectory(dir);
+            string file = Path.Combine(dir, "Data.txt");
             File.WriteAllText(file, text);
             return file;
         }
@@ -49,6 +50,22 @@ namespace DriverTests
             IQRecordset rs = conn.Execute("");
             Assert.Equal("b,c", rs.Fields.get_Item(1).Name);
             Assert.Equal("2,3", rs.get_Collect("B,C"));
+        }
+
+        [Theory]
+        [InlineData("", new[] { "a", "b", "c" })]
+        [InlineData(";Split:,", new[] { "a", "b;c" })]
+        [InlineData(";Split:;", new[] { "a,b", "c" })]
+        public void ConnStrGotFromOneDriverReadsBackOnAnother(string split, string[] names)
+        {
+            IQConnection first = new QData.Net.Text.QData();
+            first.ConnStr = "File:" + WriteFile("a,b;c\n1,2;3\n") + split;
+            IQConnection conn = new QData.Net.Text.QData();
+            conn.ConnStr = first.ConnStr;
+            IQRecordset rs = conn.Execute("");
+            Assert.Equal(names.Length, rs.Fields.Count);
+            for (int i = 0; i < names.Length; i++)
+                Assert.Equal(names[i], rs.Fields.get_Item(i).Name);
         }
 
         [Fact]

@@ -56,30 +56,26 @@ namespace QData.Net.Text
 				if (value == null) return;
 				string connstr = value.ToString();
 				if (string.IsNullOrEmpty(connstr)) return;
-				// The string is split on ';', so a ';' separator written as "Split:;" is cut apart
+				// The string is split on its first ';' only, so a ';' separator stays in the Split part
 				// and the file part cannot contain ';'.
-				string[] ss = connstr.Split(';');
+				string[] ss = connstr.Split(new char[] { ';' }, 2);
 				if (ss.Length >= 1 && !string.IsNullOrEmpty(ss[0]))
 				{
-					// Lower-cases the path along with the prefix.
-					m_file = ss[0].ToLower();
-					m_file = m_file.Replace("file:", "");
+					// Takes the prefix off in any case and keeps the path as given.
+					m_file = ss[0];
+					if (m_file.StartsWith("file:", StringComparison.OrdinalIgnoreCase)) m_file = m_file.Substring(5);
 				}
 				if (ss.Length >= 2 && !string.IsNullOrEmpty(ss[1]))
 				{
-					connstr = ss[1].ToLower();
-					connstr = connstr.Replace("split:", "");
-					ss = connstr.Split(',');
+					connstr = ss[1];
+					if (connstr.StartsWith("split:", StringComparison.OrdinalIgnoreCase)) connstr = connstr.Substring(6);
+					// "\t" is written escaped; each separator is one character followed by ',', so
+					// every other character is a separator.
+					connstr = connstr.Replace("\\t", "\t");
 					System.Collections.Generic.List<char> splitchars = new System.Collections.Generic.List<char>();
-					foreach(string s in ss)
+					for (int i = 0; i < connstr.Length; i += 2)
 					{
-						// Only the first character of each comma-separated item is used; "\t" is
-						// written escaped.
-						connstr = s.Replace("\\t", "\t");
-						if (!string.IsNullOrEmpty(connstr))
-						{
-							splitchars.Add(connstr[0]);
-						}
+						splitchars.Add(connstr[i]);
 					}
 					m_split = splitchars.ToArray();
 				}
