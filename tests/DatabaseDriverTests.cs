@@ -84,12 +84,19 @@ namespace DriverTests
                 Assert.Throws<Exception>(() => new QDataDB(c));
         }
 
-        [Fact]
-        public void DataOperateReturnsDataSetsAndValues()
+        [Theory]
+        [InlineData("DotNetDBType=Access;Initial Catalog={0};")]
+        [InlineData("DotNetDBType=sql;Initial Catalog={0};")]
+        [InlineData("DotNetDBType=Oracle;Data Source={0};")]
+        public void DataOperateReturnsDataSetsAndValuesAndNullForNoRows(string connStr)
         {
-            IDataOperate oper = new DataOperateOracle(MakeDatabase(), "scott", "tiger");
+            QDataDB conn = new QDataDB();
+            conn.ConnStr = string.Format(connStr, MakeDatabase());
+            conn.Open();
+            IDataOperate oper = conn.Operate;
             Assert.Equal(2, oper.ExeReturnDataSet("select * from student").Tables[0].Rows.Count);
             Assert.Equal("71", oper.ExeReturnValue("select sum(age) from student"));
+            Assert.Null(oper.ExeReturnValue("select name from student where age > 99"));
         }
     }
 }

@@ -52,6 +52,16 @@ namespace DriverTests
         }
 
         [Fact]
+        public void OpenKeepsADataSetHandedIn()
+        {
+            DataSet ds = new DataSet();
+            ds.ReadXml(WriteDataSet());
+            IQConnection conn = new QData.Net.Dataset.QData(ds);
+            conn.Open();
+            Assert.Equal(2, conn.Execute("select * from student").RecordCount);
+        }
+
+        [Fact]
         public void EmptyTableIsEofAndMoveLastMakesItBof()
         {
             IQRecordset rs = new QTable(new DataTable());

@@ -29,5 +29,13 @@ namespace DriverTests
             Assert.Equal(0, rs.RecordCount);
             Assert.True(rs.EOF);
         }
+
+        [Fact]
+        public void WithNoListViewExecuteGivesNoRecordset()
+        {
+            IQConnection conn = new QData.Net.List.QData();
+            conn.Open();
+            Assert.Null(conn.Execute(""));
+        }
     }
 }

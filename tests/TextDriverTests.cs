@@ -69,6 +69,16 @@ namespace DriverTests
         }
 
         [Fact]
+        public void EmptyHeaderNameKeepsItsColumn()
+        {
+            IQConnection conn = new QData.Net.Text.QData();
+            conn.ConnStr = "File:" + WriteFile("a,,b\n1,2,3\n");
+            IQRecordset rs = conn.Execute("");
+            Assert.Equal(3, rs.Fields.Count);
+            Assert.Equal("3", rs.get_Collect("b"));
+        }
+
+        [Fact]
         public void MissingFileThrows()
         {
             IQConnection conn = new QData.Net.Text.QData();

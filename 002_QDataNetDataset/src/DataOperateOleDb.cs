@@ -98,22 +98,26 @@ namespace QData.Net.Dataset
 		public int ExecuteNonQuery(string strSql)
 		{
 			int nNoneQuery=-1;
-			// If the command throws, a connection opened here is left open, because the close
-			// below is not in a finally block.
 			System.Data.OleDb.OleDbConnection conn=this.__cnn;
 			if(conn==null)
 			{
 				conn    = new System.Data.OleDb.OleDbConnection(strCnn);
 			    conn.Open();
 			}
-		    System.Data.OleDb.OleDbCommand cmd = new System.Data.OleDb.OleDbCommand(strSql,conn);
-			nNoneQuery=cmd.ExecuteNonQuery();
-			// Tested against the field rather than conn, so only a connection this call opened is
-			// disposed.
-			if(this.__cnn==null)
+			try
 			{
-				conn.Close();
-				conn.Dispose();		
+			    System.Data.OleDb.OleDbCommand cmd = new System.Data.OleDb.OleDbCommand(strSql,conn);
+				nNoneQuery=cmd.ExecuteNonQuery();
+			}
+			finally
+			{
+				// Tested against the field rather than conn, so only a connection this call opened is
+				// disposed, whether or not the command throws.
+				if(this.__cnn==null)
+				{
+					conn.Close();
+					conn.Dispose();		
+				}
 			}
 			return  nNoneQuery;
 		}
@@ -132,14 +136,20 @@ namespace QData.Net.Dataset
 				conn   = new System.Data.OleDb.OleDbConnection(strCnn);
 				conn.Open();
 			}
-			System.Data.OleDb.OleDbCommand cmd = new System.Data.OleDb.OleDbCommand(strSql,conn);
-			// A null result from ExecuteScalar (no rows) throws here instead of returning null; a
-			// DBNull result becomes an empty string.
-			strResult=(string)cmd.ExecuteScalar().ToString();
-			if(this.__cnn==null)
+			try
 			{
-				conn.Close();
-				conn.Dispose();
+				System.Data.OleDb.OleDbCommand cmd = new System.Data.OleDb.OleDbCommand(strSql,conn);
+				// A null result from ExecuteScalar (no rows) returns null; a DBNull result becomes
+				// an empty string.
+				strResult=cmd.ExecuteScalar()?.ToString();
+			}
+			finally
+			{
+				if(this.__cnn==null)
+				{
+					conn.Close();
+					conn.Dispose();
+				}
 			}
 			return strResult;
 		}
@@ -158,12 +168,18 @@ namespace QData.Net.Dataset
 				conn   = new System.Data.OleDb.OleDbConnection(strCnn);
 				conn.Open();
 			}
-			System.Data.OleDb.OleDbDataAdapter myCommand = new System.Data.OleDb.OleDbDataAdapter(strSql,conn);
-			myCommand.Fill(dtResult);
-			if(this.__cnn==null)
+			try
 			{
-				conn.Close();
-				conn.Dispose();
+				System.Data.OleDb.OleDbDataAdapter myCommand = new System.Data.OleDb.OleDbDataAdapter(strSql,conn);
+				myCommand.Fill(dtResult);
+			}
+			finally
+			{
+				if(this.__cnn==null)
+				{
+					conn.Close();
+					conn.Dispose();
+				}
 			}
 			return dtResult;
            
@@ -183,12 +199,18 @@ namespace QData.Net.Dataset
 				conn   = new System.Data.OleDb.OleDbConnection(strCnn);
 				conn.Open();
 			}
-			System.Data.OleDb.OleDbDataAdapter myCommand = new System.Data.OleDb.OleDbDataAdapter(strSql,conn);
-			myCommand.Fill(datasetResult);
-			if(this.__cnn==null)
+			try
 			{
-				conn.Close();
-				conn.Dispose();	
+				System.Data.OleDb.OleDbDataAdapter myCommand = new System.Data.OleDb.OleDbDataAdapter(strSql,conn);
+				myCommand.Fill(datasetResult);
+			}
+			finally
+			{
+				if(this.__cnn==null)
+				{
+					conn.Close();
+					conn.Dispose();	
+				}
 			}
 			return datasetResult;
 		}
@@ -208,27 +230,33 @@ namespace QData.Net.Dataset
 			}
 			ArrayList alResult=new ArrayList();
 			DataTable dt=new DataTable();
-			// The four restrictions are catalog, schema, table name and table type; only the type
-			// is fixed, so tables from every schema are listed.
-			dt=conn.GetOleDbSchemaTable(OleDbSchemaGuid.Tables, new object[]{null,null,null,"TABLE"}); 
-			foreach(DataRow row in dt.Rows)
+			try
 			{
-				string strTableName=row["TABLE_NAME"].ToString();
-				alResult.Add(strTableName);
+				// The four restrictions are catalog, schema, table name and table type; only the type
+				// is fixed, so tables from every schema are listed.
+				dt=conn.GetOleDbSchemaTable(OleDbSchemaGuid.Tables, new object[]{null,null,null,"TABLE"}); 
+				foreach(DataRow row in dt.Rows)
+				{
+					string strTableName=row["TABLE_NAME"].ToString();
+					alResult.Add(strTableName);
+				}
+				dt=conn.GetOleDbSchemaTable(OleDbSchemaGuid.Tables, new object[]{null,null,null,"VIEW"}); 
+				foreach(DataRow row in dt.Rows)
+				{
+					string strTableName=row["TABLE_NAME"].ToString();
+					// Views are told apart from tables by this suffix, so a caller that wants the real
+					// view name must strip it before using it in SQL.
+					strTableName+="(View)";
+					alResult.Add(strTableName);
+				}
 			}
-			dt=conn.GetOleDbSchemaTable(OleDbSchemaGuid.Tables, new object[]{null,null,null,"VIEW"}); 
-			foreach(DataRow row in dt.Rows)
+			finally
 			{
-				string strTableName=row["TABLE_NAME"].ToString();
-				// Views are told apart from tables by this suffix, so a caller that wants the real
-				// view name must strip it before using it in SQL.
-				strTableName+="(View)";
-				alResult.Add(strTableName);
-			}
-			if(this.__cnn==null)
-			{
-				conn.Close();
-				conn.Dispose();	
+				if(this.__cnn==null)
+				{
+					conn.Close();
+					conn.Dispose();	
+				}
 			}
 			return alResult;
 		}

@@ -69,15 +69,20 @@ namespace QData.Net.Dataset
                 myCnn = new OracleConnection(strCnn);
                 myCnn.Open();
             }
-            OracleCommand myCmd = new OracleCommand(strSql, myCnn);
-            // Throws when the query returns no rows, since ExecuteScalar then yields null.
-            _value = myCmd.ExecuteScalar().ToString();
-            // Only a connection opened here is closed; if the command throws, the early exit skips
-            // this block.
-            if (__cnn == null)
+            try
             {
-                myCnn.Close();
-                myCnn.Dispose();
+                OracleCommand myCmd = new OracleCommand(strSql, myCnn);
+                // Gives null when the query returns no rows, since ExecuteScalar then yields null.
+                _value = myCmd.ExecuteScalar()?.ToString();
+            }
+            finally
+            {
+                // Only a connection opened here is closed, also when the command throws.
+                if (__cnn == null)
+                {
+                    myCnn.Close();
+                    myCnn.Dispose();
+                }
             }
             return _value;
         }
@@ -91,12 +96,18 @@ namespace QData.Net.Dataset
                 myCnn = new OracleConnection(strCnn);
                 myCnn.Open();
             }
-            OracleCommand myCmd = new OracleCommand(strSql, myCnn);
-            _result = myCmd.ExecuteNonQuery();
-            if (__cnn == null)
+            try
             {
-                myCnn.Close();
-                myCnn.Dispose();
+                OracleCommand myCmd = new OracleCommand(strSql, myCnn);
+                _result = myCmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                if (__cnn == null)
+                {
+                    myCnn.Close();
+                    myCnn.Dispose();
+                }
             }
             return _result;
         }
@@ -114,12 +125,18 @@ namespace QData.Net.Dataset
                 myCnn = new OracleConnection(strCnn);
                 myCnn.Open();
             }
-            OracleDataAdapter myAdapter = new OracleDataAdapter(strSql, myCnn);
-            myAdapter.Fill(_result);
-            if (__cnn == null)
+            try
             {
-                myCnn.Close();
-                myCnn.Dispose();
+                OracleDataAdapter myAdapter = new OracleDataAdapter(strSql, myCnn);
+                myAdapter.Fill(_result);
+            }
+            finally
+            {
+                if (__cnn == null)
+                {
+                    myCnn.Close();
+                    myCnn.Dispose();
+                }
             }
             return _result;
         }
@@ -136,12 +153,18 @@ namespace QData.Net.Dataset
                 myCnn = new OracleConnection(strCnn);
                 myCnn.Open();
             }
-            OracleDataAdapter myAdapter = new OracleDataAdapter(strSql, myCnn);
-            myAdapter.Fill(_result);
-            if (__cnn == null)
+            try
             {
-                myCnn.Close();
-                myCnn.Dispose();
+                OracleDataAdapter myAdapter = new OracleDataAdapter(strSql, myCnn);
+                myAdapter.Fill(_result);
+            }
+            finally
+            {
+                if (__cnn == null)
+                {
+                    myCnn.Close();
+                    myCnn.Dispose();
+                }
             }
             return _result;
         }
@@ -157,8 +180,8 @@ namespace QData.Net.Dataset
 
             // Tables and views of the current user only; the two lists are simply joined in this
             // order.
+            // An error in either query reaches the caller rather than leaving the list short.
             string sql = "select table_name from user_tables";
-            try
             {
                 DataTable dt = new DataTable();
                 dt = this.ExeReturnDataTable(sql);
@@ -167,10 +190,8 @@ namespace QData.Net.Dataset
                     _list.Add(row[0].ToString());
                 }
             }
-            catch { }
 
             sql = "select view_name from user_views";
-            try
             {
                 DataTable dt = new DataTable();
                 dt = this.ExeReturnDataTable(sql);
@@ -179,7 +200,6 @@ namespace QData.Net.Dataset
                     _list.Add(row[0].ToString());
                 }
             }
-            catch { }
            
             return _list;
         }

@@ -85,15 +85,20 @@ namespace QData.Net.Dataset
                 myCnn = new SqlConnection(strCnn);
                 myCnn.Open();
             }
-            SqlCommand myCmd = new SqlCommand(strSql, myCnn);
-            // Throws when the query returns no rows, because ExecuteScalar returns null.
-            _value = myCmd.ExecuteScalar().ToString();
-            // Only a connection opened by this method is closed; an exception above leaves it
-            // undisposed.
-            if (__cnn == null)
+            try
             {
-                myCnn.Close();
-                myCnn.Dispose();
+                SqlCommand myCmd = new SqlCommand(strSql, myCnn);
+                // Gives null when the query returns no rows, because ExecuteScalar returns null.
+                _value = myCmd.ExecuteScalar()?.ToString();
+            }
+            finally
+            {
+                // Only a connection opened by this method is closed, also when the command throws.
+                if (__cnn == null)
+                {
+                    myCnn.Close();
+                    myCnn.Dispose();
+                }
             }
             return _value;
         }
@@ -128,12 +133,18 @@ namespace QData.Net.Dataset
                 myCnn = new SqlConnection(strCnn);
                 myCnn.Open();
             }
-            SqlCommand myCmd = new SqlCommand(strSql, myCnn);
-            _result = myCmd.ExecuteNonQuery();
-            if (__cnn == null)
+            try
             {
-                myCnn.Close();
-                myCnn.Dispose();
+                SqlCommand myCmd = new SqlCommand(strSql, myCnn);
+                _result = myCmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                if (__cnn == null)
+                {
+                    myCnn.Close();
+                    myCnn.Dispose();
+                }
             }
             return _result;
         }
@@ -151,12 +162,18 @@ namespace QData.Net.Dataset
                 myCnn = new SqlConnection(strCnn);
                 myCnn.Open();
             }
-            SqlDataAdapter myAdapter = new SqlDataAdapter(strSql, myCnn);
-            myAdapter.Fill(_result);
-            if (__cnn == null)
+            try
             {
-                myCnn.Close();
-                myCnn.Dispose();
+                SqlDataAdapter myAdapter = new SqlDataAdapter(strSql, myCnn);
+                myAdapter.Fill(_result);
+            }
+            finally
+            {
+                if (__cnn == null)
+                {
+                    myCnn.Close();
+                    myCnn.Dispose();
+                }
             }
             return _result;
         }
@@ -173,12 +190,18 @@ namespace QData.Net.Dataset
                 myCnn = new SqlConnection(strCnn);
                 myCnn.Open();
             }
-            SqlDataAdapter myAdapter = new SqlDataAdapter(strSql, myCnn);
-            myAdapter.Fill(_result);
-            if (__cnn == null)
+            try
             {
-                myCnn.Close();
-                myCnn.Dispose();
+                SqlDataAdapter myAdapter = new SqlDataAdapter(strSql, myCnn);
+                myAdapter.Fill(_result);
+            }
+            finally
+            {
+                if (__cnn == null)
+                {
+                    myCnn.Close();
+                    myCnn.Dispose();
+                }
             }
             return _result;
         }
@@ -198,28 +221,35 @@ namespace QData.Net.Dataset
             }
             ArrayList arylist = new ArrayList();
             DataTable dt = new DataTable();
-            // Schema metadata is used instead of a query, so no SQL text depends on the server
-            // version.
-            dt = theCnn.GetSchema("Tables");
-            foreach (DataRow r in dt.Rows)
+            try
             {
-                string curStr = r["TABLE_NAME"].ToString();
-                arylist.Add(curStr);
+                // Schema metadata is used instead of a query, so no SQL text depends on the server
+                // version.
+                // The Tables collection holds views as well, so only base tables are asked for.
+                dt = theCnn.GetSchema("Tables", new string[] { null, null, null, "BASE TABLE" });
+                foreach (DataRow r in dt.Rows)
+                {
+                    string curStr = r["TABLE_NAME"].ToString();
+                    arylist.Add(curStr);
+                }
+                dt = theCnn.GetSchema("Views");
+                foreach (DataRow r in dt.Rows)
+                {
+                    string curStr = r["TABLE_NAME"].ToString();
+                    // Views are given a "(View)" suffix, so those names cannot be used as table names
+                    // without stripping it.
+                    curStr += "(View)";
+                    arylist.Add(curStr);
+                }
             }
-            dt = theCnn.GetSchema("Views");
-            foreach (DataRow r in dt.Rows)
+            finally
             {
-                string curStr = r["TABLE_NAME"].ToString();
-                // Views are given a "(View)" suffix, so those names cannot be used as table names
-                // without stripping it.
-                curStr += "(View)";
-                arylist.Add(curStr);
-            }
-            // Not reached if GetSchema throws, so an owned connection then stays open.
-            if (__cnn == null)
-            {
-                theCnn.Close();
-                theCnn.Dispose();
+                // Reached also when GetSchema throws, so an owned connection never stays open.
+                if (__cnn == null)
+                {
+                    theCnn.Close();
+                    theCnn.Dispose();
+                }
             }
             return arylist;
         }

@@ -198,8 +198,10 @@ namespace QData.Net.Dataset
 
         public void Open()
         {
-            // Reloads from the stored path, replacing any dataset set through SetDataSet; with an
-            // empty path the read fails.
+            // Reloads from the stored path; a dataset set through SetDataSet, which empties the
+            // path, is kept as it is. With an empty path and no dataset the read fails.
+            if (m_dts != null && string.IsNullOrEmpty(this.m_xml))
+                return;
             this.ReadFromXML(this.m_xml);
         }
 
@@ -214,6 +216,7 @@ namespace QData.Net.Dataset
             if (hWnd != 0)
                 parent = System.Windows.Forms.Control.FromHandle(new System.IntPtr(hWnd));
             System.Windows.Forms.DialogResult op = dlg.ShowDialog(parent);
+            dlg.Dispose();
             if (op != System.Windows.Forms.DialogResult.OK)
                 return false;
             // Only the path is stored; Open must be called to load the file.

@@ -211,6 +211,7 @@ namespace QData.Net.Dataset
             bool bResult = dlg.ShowDialog(c) == System.Windows.Forms.DialogResult.OK;
             if (bResult)
                 dlg.__conn.CloneTo(__conn);
+            dlg.Dispose();
             return bResult;
         }
 

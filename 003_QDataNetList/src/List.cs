@@ -391,8 +391,8 @@ namespace QData.Net.List
         }
 
         /// <summary>
-        /// With the parameterless constructor listview stays null, and Execute then passes null
-        /// into ReadFromList.
+        /// With the parameterless constructor listview stays null, and Execute then gives no
+        /// recordset.
         /// </summary>
         public QData(ListView lst)
         {
@@ -425,6 +425,8 @@ namespace QData.Net.List
         /// </summary>
         public IQRecordset Execute(string sSQL)
         {
+            if (listview == null)
+                return null;
             return new QTable(listview);
         }
 

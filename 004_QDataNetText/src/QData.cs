@@ -125,6 +125,7 @@ namespace QData.Net.Text
 				ctrl = Control.FromHandle((IntPtr)hWnd);
 			}
 			DialogResult r = dlg.ShowDialog(ctrl);
+			dlg.Dispose();
 			if (r != DialogResult.OK) return false;
 			// The filter position selects the separator; the last filter allows all three.
 			if (dlg.FilterIndex == 1)

@@ -37,15 +37,12 @@ namespace QData.Net.Text
 				{
 					if (fieldnames.Count == 0)
 					{
-						// The first non-empty line is the header; empty names are dropped, so
-						// "a,,b" yields two columns.
+						// The first non-empty line is the header; empty names are kept, so
+						// "a,,b" yields three columns and each name keeps its position in the rows.
 						string[] ss = line.Split(m_split);
 						foreach (string s in ss)
 						{
-							if (!string.IsNullOrEmpty(s))
-							{
-								fieldnames.Add(s);
-							}
+							fieldnames.Add(s);
 						}
 						for (int i = fieldnames.Count, k = 0; k < i; k++)
 						{
@@ -90,9 +87,7 @@ namespace QData.Net.Text
 			if (fi >= fieldnames.Count) return null;
 			string rowText = rows[nCurrentLineNo];
 			string[] ss = rowText.Split(m_split);
-			// A row with fewer parts than the requested column gives null. With empty header names
-			// dropped, indexes can shift: for header "a,,b" and row "1,2,3", column "b" is index 1
-			// and reads "2".
+			// A row with fewer parts than the requested column gives null.
 			if (fi >= ss.Length) return null; else return ss[fi];
 		}
 		private int GetFieldIndex(object vIndex)

@@ -10,7 +10,19 @@ namespace System.Data.SqlClient
 
         public override DataTable GetSchema(string collectionName)
         {
-            return Names(collectionName == "Views" ? "view" : "table");
+            return collectionName == "Views" ? Names("view") : GetSchema(collectionName, new string[4]);
+        }
+
+        /// <summary>
+        /// As on the server, "Tables" lists views as well unless the fourth restriction, the table
+        /// type, is "BASE TABLE".
+        /// </summary>
+        public override DataTable GetSchema(string collectionName, string[] restrictionValues)
+        {
+            DataTable dt = Names("table");
+            if (restrictionValues[3] != "BASE TABLE")
+                dt.Merge(Names("view"));
+            return dt;
         }
     }
 
