@@ -46,14 +46,14 @@ namespace DriverTests
             bool[] enabled = new bool[4];
             bool ok = PopupAndAnswer(conn, f =>
             {
-                host = Find<TextBox>(f, "textBox1").Text;
-                enabled[0] = Find<TextBox>(f, "textBox1").Enabled;
-                enabled[1] = Find<TextBox>(f, "textBox2").Enabled;
+                host = Find<TextBox>(f, "txtServer").Text;
+                enabled[0] = Find<TextBox>(f, "txtServer").Enabled;
+                enabled[1] = Find<TextBox>(f, "txtDatabase").Enabled;
                 Find<ComboBox>(f, "cmbDBType").SelectedIndex = 0;
-                enabled[2] = Find<TextBox>(f, "textBox1").Enabled;
-                enabled[3] = Find<TextBox>(f, "textBox2").Enabled;
-                Find<TextBox>(f, "textBox2").Text = "school2.mdb";
-                Find<Button>(f, "buttonX1").PerformClick();
+                enabled[2] = Find<TextBox>(f, "txtServer").Enabled;
+                enabled[3] = Find<TextBox>(f, "txtDatabase").Enabled;
+                Find<TextBox>(f, "txtDatabase").Text = "school2.mdb";
+                Find<Button>(f, "btnOK").PerformClick();
             });
             Assert.True(ok);
             Assert.Equal("orahost", host);
@@ -68,8 +68,8 @@ namespace DriverTests
             conn.ConnStr = Oracle;
             bool ok = PopupAndAnswer(conn, f =>
             {
-                Find<TextBox>(f, "textBox1").Text = "other";
-                Find<Button>(f, "buttonX2").PerformClick();
+                Find<TextBox>(f, "txtServer").Text = "other";
+                Find<Button>(f, "btnCancel").PerformClick();
             });
             Assert.False(ok);
             Assert.Equal(Oracle, conn.ConnStr);

@@ -34,12 +34,12 @@ namespace QData.Net.Dataset
             this.label7 = new System.Windows.Forms.Label();
             this.cmbDBType = new System.Windows.Forms.ComboBox();
             this.label2 = new System.Windows.Forms.Label();
-            this.textBox2 = new System.Windows.Forms.TextBox();
-            this.textBox4 = new System.Windows.Forms.TextBox();
-            this.textBox3 = new System.Windows.Forms.TextBox();
-            this.textBox1 = new System.Windows.Forms.TextBox();
-            this.buttonX2 = new System.Windows.Forms.Button();
-            this.buttonX1 = new System.Windows.Forms.Button();
+            this.txtDatabase = new System.Windows.Forms.TextBox();
+            this.txtPassword = new System.Windows.Forms.TextBox();
+            this.txtUser = new System.Windows.Forms.TextBox();
+            this.txtServer = new System.Windows.Forms.TextBox();
+            this.btnCancel = new System.Windows.Forms.Button();
+            this.btnOK = new System.Windows.Forms.Button();
             this.label4 = new System.Windows.Forms.Label();
             this.label3 = new System.Windows.Forms.Label();
             this.label1 = new System.Windows.Forms.Label();
@@ -75,54 +75,54 @@ namespace QData.Net.Dataset
             this.label2.TabIndex = 11;
             this.label2.Text = "数据库：";
             // 
-            // textBox2
+            // txtDatabase
             // 
-            this.textBox2.Location = new System.Drawing.Point(100, 59);
-            this.textBox2.Name = "textBox2";
-            this.textBox2.Size = new System.Drawing.Size(171, 21);
-            this.textBox2.TabIndex = 10;
+            this.txtDatabase.Location = new System.Drawing.Point(100, 59);
+            this.txtDatabase.Name = "txtDatabase";
+            this.txtDatabase.Size = new System.Drawing.Size(171, 21);
+            this.txtDatabase.TabIndex = 10;
             // 
-            // textBox4
+            // txtPassword
             // 
-            this.textBox4.Location = new System.Drawing.Point(100, 109);
-            this.textBox4.Name = "textBox4";
-            this.textBox4.PasswordChar = '*';
-            this.textBox4.Size = new System.Drawing.Size(171, 21);
-            this.textBox4.TabIndex = 9;
+            this.txtPassword.Location = new System.Drawing.Point(100, 109);
+            this.txtPassword.Name = "txtPassword";
+            this.txtPassword.PasswordChar = '*';
+            this.txtPassword.Size = new System.Drawing.Size(171, 21);
+            this.txtPassword.TabIndex = 9;
             // 
-            // textBox3
+            // txtUser
             // 
-            this.textBox3.Location = new System.Drawing.Point(100, 84);
-            this.textBox3.Name = "textBox3";
-            this.textBox3.Size = new System.Drawing.Size(171, 21);
-            this.textBox3.TabIndex = 8;
+            this.txtUser.Location = new System.Drawing.Point(100, 84);
+            this.txtUser.Name = "txtUser";
+            this.txtUser.Size = new System.Drawing.Size(171, 21);
+            this.txtUser.TabIndex = 8;
             // 
-            // textBox1
+            // txtServer
             // 
-            this.textBox1.Location = new System.Drawing.Point(100, 34);
-            this.textBox1.Name = "textBox1";
-            this.textBox1.Size = new System.Drawing.Size(171, 21);
-            this.textBox1.TabIndex = 6;
+            this.txtServer.Location = new System.Drawing.Point(100, 34);
+            this.txtServer.Name = "txtServer";
+            this.txtServer.Size = new System.Drawing.Size(171, 21);
+            this.txtServer.TabIndex = 6;
             // 
-            // buttonX2
+            // btnCancel
             // 
-            this.buttonX2.AccessibleRole = System.Windows.Forms.AccessibleRole.PushButton;
-            this.buttonX2.Location = new System.Drawing.Point(196, 147);
-            this.buttonX2.Name = "buttonX2";
-            this.buttonX2.Size = new System.Drawing.Size(75, 23);
-            this.buttonX2.TabIndex = 5;
-            this.buttonX2.Text = "退出";
-            this.buttonX2.Click += new System.EventHandler(this.buttonX2_Click);
+            this.btnCancel.AccessibleRole = System.Windows.Forms.AccessibleRole.PushButton;
+            this.btnCancel.Location = new System.Drawing.Point(196, 147);
+            this.btnCancel.Name = "btnCancel";
+            this.btnCancel.Size = new System.Drawing.Size(75, 23);
+            this.btnCancel.TabIndex = 5;
+            this.btnCancel.Text = "退出";
+            this.btnCancel.Click += new System.EventHandler(this.btnCancel_Click);
             // 
-            // buttonX1
+            // btnOK
             // 
-            this.buttonX1.AccessibleRole = System.Windows.Forms.AccessibleRole.PushButton;
-            this.buttonX1.Location = new System.Drawing.Point(104, 147);
-            this.buttonX1.Name = "buttonX1";
-            this.buttonX1.Size = new System.Drawing.Size(75, 23);
-            this.buttonX1.TabIndex = 4;
-            this.buttonX1.Text = "确定";
-            this.buttonX1.Click += new System.EventHandler(this.buttonX1_Click);
+            this.btnOK.AccessibleRole = System.Windows.Forms.AccessibleRole.PushButton;
+            this.btnOK.Location = new System.Drawing.Point(104, 147);
+            this.btnOK.Name = "btnOK";
+            this.btnOK.Size = new System.Drawing.Size(75, 23);
+            this.btnOK.TabIndex = 4;
+            this.btnOK.Text = "确定";
+            this.btnOK.Click += new System.EventHandler(this.btnOK_Click);
             // 
             // label4
             // 
@@ -162,12 +162,12 @@ namespace QData.Net.Dataset
             this.Controls.Add(this.label7);
             this.Controls.Add(this.cmbDBType);
             this.Controls.Add(this.label2);
-            this.Controls.Add(this.textBox2);
-            this.Controls.Add(this.textBox4);
-            this.Controls.Add(this.textBox3);
-            this.Controls.Add(this.textBox1);
-            this.Controls.Add(this.buttonX2);
-            this.Controls.Add(this.buttonX1);
+            this.Controls.Add(this.txtDatabase);
+            this.Controls.Add(this.txtPassword);
+            this.Controls.Add(this.txtUser);
+            this.Controls.Add(this.txtServer);
+            this.Controls.Add(this.btnCancel);
+            this.Controls.Add(this.btnOK);
             this.Controls.Add(this.label4);
             this.Controls.Add(this.label3);
             this.Controls.Add(this.label1);
@@ -187,17 +187,17 @@ namespace QData.Net.Dataset
 
         #endregion
 
-        private TextBox textBox4;
-        private TextBox textBox3;
-        private TextBox textBox1;
-        private System.Windows.Forms.Button buttonX2;
-        private System.Windows.Forms.Button buttonX1;
+        private TextBox txtPassword;
+        private TextBox txtUser;
+        private TextBox txtServer;
+        private System.Windows.Forms.Button btnCancel;
+        private System.Windows.Forms.Button btnOK;
         private System.Windows.Forms.Label label4;
         private System.Windows.Forms.Label label3;
         private System.Windows.Forms.Label label1;
         private System.Windows.Forms.Label label7;
         private System.Windows.Forms.ComboBox cmbDBType;
         private System.Windows.Forms.Label label2;
-        private TextBox textBox2;
+        private TextBox txtDatabase;
     }
 }

@@ -45,25 +45,25 @@ namespace QData.Net.Dataset
 
             this.Text = __caption;
 
-            this.textBox1.Text = __conn.__host;
-            this.textBox2.Text = __conn.__db;
-            this.textBox3.Text = __conn.__user;
-            this.textBox4.Text = __conn.__pass;
+            this.txtServer.Text = __conn.__host;
+            this.txtDatabase.Text = __conn.__db;
+            this.txtUser.Text = __conn.__user;
+            this.txtPassword.Text = __conn.__pass;
         }
 
-        private void buttonX1_Click(object sender, EventArgs e)
+        private void btnOK_Click(object sender, EventArgs e)
         {
             // Set before the fields are copied; the caller reads __conn only after an OK result.
             this.DialogResult = DialogResult.OK;
             __conn.__type = this.cmbDBType.SelectedItem.ToString();
-            __conn.__host = this.textBox1.Text;
-            __conn.__db = this.textBox2.Text;
-            __conn.__user = this.textBox3.Text;
-            __conn.__pass = this.textBox4.Text;
+            __conn.__host = this.txtServer.Text;
+            __conn.__db = this.txtDatabase.Text;
+            __conn.__user = this.txtUser.Text;
+            __conn.__pass = this.txtPassword.Text;
             this.Close();
         }
 
-        private void buttonX2_Click(object sender, EventArgs e)
+        private void btnCancel_Click(object sender, EventArgs e)
         {
             // Leaves __conn unchanged, so the caller keeps the settings it passed in.
             this.Close();
@@ -74,8 +74,8 @@ namespace QData.Net.Dataset
             string t = this.cmbDBType.Text.ToLower();
             // Access needs no server and Oracle no database name, so those boxes are disabled;
             // their text is still saved on OK.
-            this.textBox1.Enabled = t != "access";
-            this.textBox2.Enabled = t != "oracle";
+            this.txtServer.Enabled = t != "access";
+            this.txtDatabase.Enabled = t != "oracle";
         }
     }
 }
