@@ -23,19 +23,19 @@ namespace test01
         {
             // 在此加入以下程式碼以初始化網頁
             object d;
-            string m_sBinName;
-            m_sBinName = Request.QueryString["imgbin"];
-            string T_sBinName;
-            T_sBinName = Request.QueryString["type"];
+            string sBinName;
+            sBinName = Request.QueryString["imgbin"];
+            string sBinType;
+            sBinType = Request.QueryString["type"];
 
             // A missing or empty key means there is nothing to look up, so the response is left
             // empty.
-            if (m_sBinName == null || m_sBinName.Length == 0)
+            if (sBinName == null || sBinName.Length == 0)
             {
                 return;
             }
 
-            d = Session[m_sBinName];
+            d = Session[sBinName];
 
             // The session entry is cleared after one send, so a second request for the same key
             // returns nothing.
@@ -48,7 +48,7 @@ namespace test01
             Response.ClearContent();
             // The comparison is ordinal and case-sensitive, so only the exact value "Compress"
             // takes the chart path.
-            if (String.CompareOrdinal(T_sBinName, "Compress") == 0)
+            if (String.CompareOrdinal(sBinType, "Compress") == 0)
             {
                 QReport.IQChart myChart;
                 myChart = (QReport.IQChart)new QReport.QPieClass();
@@ -67,21 +67,21 @@ namespace test01
                 
                 // Freeing the entry keeps large images from staying in session state after their
                 // one use.
-                Session[m_sBinName] = null;
+                Session[sBinName] = null;
             }
             else
             {
                 Response.ContentType = "image/Bmp";
                 // The type value becomes the image subtype as given, for example "Jpeg" gives
                 // "image/Jpeg"; without it the bitmap type stays.
-                if (T_sBinName != null)
+                if (sBinType != null)
                 {
-                    Response.ContentType = "image/" + T_sBinName;
+                    Response.ContentType = "image/" + sBinType;
                 }
 
                 Response.BinaryWrite(((byte[])d));
 
-                Session[m_sBinName] = null; 
+                Session[sBinName] = null; 
             }
 
         }

@@ -75,7 +75,7 @@ namespace test01
             HtmlCtrl = new System.Web.UI.LiteralControl(sHTml);
             PlaceHolder1.Controls.Add(HtmlCtrl);
             // 將使用者控制項加入 PlaceHolder 控制項
-            if ((oReport != null) & Marshal.IsComObject(oReport))
+            if ((oReport != null) && Marshal.IsComObject(oReport))
                 Marshal.ReleaseComObject(oReport);
         }
         /// <summary>
@@ -110,7 +110,6 @@ namespace test01
         /// </summary>
         private string MakeHtml()
         {
-            string result;
             int index = 0;
             object strFile;
             string sHTml = "";
@@ -161,8 +160,7 @@ namespace test01
                 htmlType = oReport.GetHtmlBuffer(index, out strFile);
             }
 
-            result = sHTml;
-            return result;
+            return sHTml;
         }
 
         #region Web Form Designer generated code
