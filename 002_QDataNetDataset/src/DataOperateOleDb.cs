@@ -229,7 +229,7 @@ namespace QData.Net.Dataset
 				conn.Open();
 			}
 			ArrayList alResult=new ArrayList();
-			DataTable dt=new DataTable();
+			DataTable dt;
 			try
 			{
 				// The four restrictions are catalog, schema, table name and table type; only the type

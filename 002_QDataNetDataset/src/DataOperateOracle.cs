@@ -17,16 +17,16 @@ namespace QData.Net.Dataset
         string _strCnn;
         OracleConnection __cnn = null;
 
-        public DataOperateOracle(string strDataSouce, string strUID, string strPwd)
+        public DataOperateOracle(string strDataSource, string strUID, string strPwd)
         {
             // Values are joined without escaping, so a ';' in any argument changes the connection
             // string.
-            strCnn = @"Data Source=" + strDataSouce + ";User Id=" + strUID + ";Password=" + strPwd + ";Integrated Security=no;";
+            strCnn = @"Data Source=" + strDataSource + ";User Id=" + strUID + ";Password=" + strPwd + ";Integrated Security=no;";
         }
 
-        public DataOperateOracle(string strDataSouce)
+        public DataOperateOracle(string strDataSource)
         {
-            strCnn = @"Data Source=" + strDataSouce + ";Integrated Security=yes;";
+            strCnn = @"Data Source=" + strDataSource + ";Integrated Security=yes;";
         }
         public DataOperateOracle()
         {
@@ -183,8 +183,7 @@ namespace QData.Net.Dataset
             // An error in either query reaches the caller rather than leaving the list short.
             string sql = "select table_name from user_tables";
             {
-                DataTable dt = new DataTable();
-                dt = this.ExeReturnDataTable(sql);
+                DataTable dt = this.ExeReturnDataTable(sql);
                 foreach(DataRow row in dt.Rows ) 
                 {
                     _list.Add(row[0].ToString());
@@ -193,8 +192,7 @@ namespace QData.Net.Dataset
 
             sql = "select view_name from user_views";
             {
-                DataTable dt = new DataTable();
-                dt = this.ExeReturnDataTable(sql);
+                DataTable dt = this.ExeReturnDataTable(sql);
                 foreach(DataRow row in dt.Rows ) 
                 {
                     _list.Add(row[0].ToString());

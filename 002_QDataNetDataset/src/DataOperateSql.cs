@@ -220,7 +220,7 @@ namespace QData.Net.Dataset
                 theCnn.Open();
             }
             ArrayList arylist = new ArrayList();
-            DataTable dt = new DataTable();
+            DataTable dt;
             try
             {
                 // Schema metadata is used instead of a query, so no SQL text depends on the server

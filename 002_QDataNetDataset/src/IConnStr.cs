@@ -45,8 +45,7 @@ namespace QData.Net.Dataset
                 // cut short. Keys matched by substring take the text after the first '=' only; a
                 // part without '=' sets an empty string. Keys absent from the input keep their
                 // earlier values.
-                string __cnnstr = value;
-                string[] args = __cnnstr.Split(';');
+                string[] args = value.Split(';');
                 foreach (string arg in args)
                 {
                     string[] items = arg.Split('=');

@@ -37,7 +37,6 @@ namespace QData.Net.Dataset
 
         public void ReadFromXML(string xml)
         {
-            m_dts = null;
             m_dts = new System.Data.DataSet();
             XmlReaderSettings settings = new XmlReaderSettings();
             // DTDs are refused and no resolver is set, so the file cannot pull in external

@@ -199,10 +199,9 @@ namespace QData.Net.Dataset
             frmServerSettings dlg = new frmServerSettings();
             // The dialog edits a copy, so Cancel leaves the current settings untouched.
             dlg.__conn.CloneFrom(__conn);
-            Control c=null;
             // FromHandle returns null for a window not owned by Windows Forms, such as the host's
             // native window; the dialog then shows on its own, on top and in the taskbar.
-            c=Control.FromHandle(new IntPtr( hWnd));
+            Control c=Control.FromHandle(new IntPtr( hWnd));
             if (c == null)
             {
                 dlg.ShowInTaskbar = true;

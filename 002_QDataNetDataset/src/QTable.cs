@@ -115,8 +115,7 @@ namespace QData.Net.Dataset
             {
                 if (m_datatable == null)
                     return null;
-                QFields f = new QFields(this);
-                return f;
+                return new QFields(this);
             }
         }
 
@@ -304,8 +303,7 @@ namespace QData.Net.Dataset
             // An index past the last field is not rejected here, unlike in FieldName.
             if (nFieldOrd < 0)
                 return null;
-            IQField f = new QField(this, vIndex);
-            return f;
+            return new QField(this, vIndex);
         }
     }
 }

@@ -108,8 +108,7 @@ namespace QData.Net.List
             string[] curItem = Items[nCurrentLineNo];
             if(curItem == null)
                 return null;
-            int itemlength = curItem.Length;
-            if (curItem == null || n >= itemlength)
+            if (n >= curItem.Length)
                 return null;
 
             return curItem[n];
@@ -141,8 +140,7 @@ namespace QData.Net.List
                     return null;
                 // A new wrapper is returned on each access; it reads field data live from this
                 // table.
-                QFields fields = new QFields(this); 
-                 return fields;
+                return new QFields(this);
             }
         }
 

@@ -54,7 +54,7 @@ namespace QData.Net.Text
 				m_file = string.Empty;
 				m_split = new char[] { ',', ';', '\t' };
 				if (value == null) return;
-				string connstr = value.ToString();
+				string connstr = value;
 				if (string.IsNullOrEmpty(connstr)) return;
 				// The string is split on its first ';' only, so a ';' separator stays in the Split part
 				// and the file part cannot contain ';'.

@@ -27,8 +27,8 @@ namespace QData.Net.Text
 			m_split = split;
 			// Throws if the file is missing or cannot be opened; no partial table is built.
 			System.IO.FileStream fs = new System.IO.FileStream(file, System.IO.FileMode.Open, System.IO.FileAccess.Read);
-			System.IO.StreamReader sw = new System.IO.StreamReader(fs, System.Text.Encoding.Default);
-			string line = sw.ReadLine();
+			System.IO.StreamReader sr = new System.IO.StreamReader(fs, System.Text.Encoding.Default);
+			string line = sr.ReadLine();
 			while (line != null)
 			{
 				// Blank lines are skipped everywhere, so a leading blank line never becomes the
@@ -58,9 +58,9 @@ namespace QData.Net.Text
 						rows.Add(line);
 					}
 				}
-				line = sw.ReadLine();
+				line = sr.ReadLine();
 			}
-			sw.Close();
+			sr.Close();
 			nCurrentLineNo = 0;
 		}
 		#endregion
@@ -122,8 +122,7 @@ namespace QData.Net.Text
 		{
 			get
 			{
-				QFields fields = new QFields(this);
-				return fields;
+				return new QFields(this);
 			}
 		}
 		#region Props
@@ -181,7 +180,7 @@ namespace QData.Net.Text
 		internal string FieldName(object vIndex)
 		{
 			int fi = GetFieldIndex(vIndex);
-			if (fi < 0) return null; ;
+			if (fi < 0) return null;
 			if (fi >= fieldnames.Count) return null;
 			return this.fieldnames[fi];
 		}
