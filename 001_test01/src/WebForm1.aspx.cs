@@ -60,12 +60,12 @@ namespace test01
 
             // The template is read only when its full path lies below this page's folder, so names
             // with ".." cannot leave it.
-            if (IsInsideFolder(sFilePath, sDir) && oReport.ReadTemplateXML(sFilePath)==true)
+            if (IsInsideFolder(sFilePath, sDir) && oReport.ReadTemplateXML(sFilePath))
             {
                 sConnection = oReport.get_ConnectionString("", false);
 
                 // The HTML export fills the buffers that MakeHtml then reads by index.
-                oReport.ExportToHtmlFile((string)null);
+                oReport.ExportToHtmlFile(null);
 
             }
 
