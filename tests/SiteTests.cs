@@ -11,7 +11,7 @@ using Xunit;
 namespace DriverTests
 {
     /// <summary>
-    /// Serves 001_test01 with fastcgi-mono-server4 behind nginx on free loopback ports.
+    /// Serves test01 with fastcgi-mono-server4 behind nginx on free loopback ports.
     /// </summary>
     public class SiteHost : IDisposable
     {
@@ -25,7 +25,7 @@ namespace DriverTests
             string root = AppDomain.CurrentDomain.BaseDirectory;
             while (!File.Exists(Path.Combine(root, "QData.sln")))
                 root = Path.GetDirectoryName(root.TrimEnd('/'));
-            string site = Path.Combine(root, "001_test01");
+            string site = Path.Combine(root, "test01");
             int web = FreePort(), fcgi = FreePort();
             Url = "http://127.0.0.1:" + web + "/";
 
