@@ -44,7 +44,7 @@ namespace QData.Net.Text
 						{
 							fieldnames.Add(s);
 						}
-						for (int i = fieldnames.Count, k = 0; k < i; k++)
+						for (int k = 0; k < fieldnames.Count; k++)
 						{
 							// Keys are lower-cased so name lookups ignore case; with a duplicate
 							// name the later index wins.

@@ -22,7 +22,7 @@ namespace test01
         private void Page_Load(object sender, System.EventArgs e)
         {
             // 在此加入以下程式碼以初始化網頁
-            object d;
+            object oImage;
             string sBinName;
             sBinName = Request.QueryString["imgbin"];
             string sBinType;
@@ -35,11 +35,11 @@ namespace test01
                 return;
             }
 
-            d = Session[sBinName];
+            oImage = Session[sBinName];
 
             // The session entry is cleared after one send, so a second request for the same key
             // returns nothing.
-            if (d == null)
+            if (oImage == null)
             {
                 return;
             }
@@ -51,19 +51,19 @@ namespace test01
             if (String.CompareOrdinal(sBinType, "Compress") == 0)
             {
                 QReport.IQChart myChart;
-                myChart = (QReport.IQChart)new QReport.QPieClass();
+                myChart = new QReport.QPieClass();
 
                 // The stored compressed data is loaded into a pie chart and redrawn as a bitmap
                 // before sending.
-                myChart.Load(d);
+                myChart.Load(oImage);
 
-                d = null;
+                oImage = null;
 
                 // The redrawn bitmap replaces the stored data, so the bytes written are the drawn
                 // image, not the compressed form.
-                myChart.DrawBmpToVarant(0, out d);
+                myChart.DrawBmpToVarant(0, out oImage);
                 Response.ContentType = "image/Bmp";
-                Response.BinaryWrite(((byte[])d));
+                Response.BinaryWrite((byte[])oImage);
                 
                 // Freeing the entry keeps large images from staying in session state after their
                 // one use.
@@ -79,7 +79,7 @@ namespace test01
                     Response.ContentType = "image/" + sBinType;
                 }
 
-                Response.BinaryWrite(((byte[])d));
+                Response.BinaryWrite((byte[])oImage);
 
                 Session[sBinName] = null; 
             }

@@ -69,10 +69,10 @@ namespace test01
 
             }
 
-            string sHTml;
-            sHTml = MakeHtml();
+            string sHtml;
+            sHtml = MakeHtml();
 
-            HtmlCtrl = new System.Web.UI.LiteralControl(sHTml);
+            HtmlCtrl = new System.Web.UI.LiteralControl(sHtml);
             PlaceHolder1.Controls.Add(HtmlCtrl);
             // 將使用者控制項加入 PlaceHolder 控制項
             if ((oReport != null) && Marshal.IsComObject(oReport))
@@ -111,56 +111,56 @@ namespace test01
         private string MakeHtml()
         {
             int index = 0;
-            object strFile;
-            string sHTml = "";
-            string sBinFile;
+            object oBuffer;
+            string sHtml = "";
+            string sBinName;
             QReport.enumQOutType4Html htmlType;
-            htmlType = oReport.GetHtmlBuffer(index, out strFile);
+            htmlType = oReport.GetHtmlBuffer(index, out oBuffer);
             while (htmlType != OutEnd)
             {
                 if (htmlType == OutBmp)
                 {
                     // Keys are built from the buffer index, so a later page load in the same
                     // session overwrites earlier images with the same index.
-                    sBinFile = "QImg" + index.ToString();
-                    Session[sBinFile] = strFile;
-                    sHTml = sHTml + "    <img src=\"QImg.aspx?type=Bmp&imgbin=" + sBinFile + "\">" + "\r\n";
+                    sBinName = "QImg" + index.ToString();
+                    Session[sBinName] = oBuffer;
+                    sHtml = sHtml + "    <img src=\"QImg.aspx?type=Bmp&imgbin=" + sBinName + "\">" + "\r\n";
                 }
                 else
                     if (htmlType == OutJpeg)
                     {
-                        sBinFile = "QImg" + index.ToString();
-                        Session[sBinFile] = strFile;
-                        sHTml = sHTml + "    <img src=\"QImg.aspx?type=Jpeg&imgbin=" + sBinFile + "\">" + "\r\n";
+                        sBinName = "QImg" + index.ToString();
+                        Session[sBinName] = oBuffer;
+                        sHtml = sHtml + "    <img src=\"QImg.aspx?type=Jpeg&imgbin=" + sBinName + "\">" + "\r\n";
                     }
                     else
                         if (htmlType == OutGif)
                         {
-                            sBinFile = "QImg" + index.ToString();
-                            Session[sBinFile] = strFile;
-                            sHTml = sHTml + "    <img src=\"QImg.aspx?type=Gif&imgbin=" + sBinFile + "\">" + "\r\n";
+                            sBinName = "QImg" + index.ToString();
+                            Session[sBinName] = oBuffer;
+                            sHtml = sHtml + "    <img src=\"QImg.aspx?type=Gif&imgbin=" + sBinName + "\">" + "\r\n";
                         }
                         else
                             if (htmlType == OutCompress)
                             {
-                                sBinFile = "QImg" + index.ToString();
-                                Session[sBinFile] = strFile;
-                                sHTml = sHTml + "    <img src=\"QImg.aspx?type=Compress&imgbin=" + sBinFile + "\">" + "\r\n";
+                                sBinName = "QImg" + index.ToString();
+                                Session[sBinName] = oBuffer;
+                                sHtml = sHtml + "    <img src=\"QImg.aspx?type=Compress&imgbin=" + sBinName + "\">" + "\r\n";
                             }
                             else
                                 if (htmlType == OutText)
                                 {
                                     // Text buffers arrive as object values and are joined with
                                     // late-bound string addition, each followed by a line break.
-                                    sHTml = Conversions.ToString(Operators.AddObject(sHTml, Operators.AddObject(strFile, "\r\n")));
+                                    sHtml = Conversions.ToString(Operators.AddObject(sHtml, Operators.AddObject(oBuffer, "\r\n")));
                                 }
 
                 // Kinds not matched above are skipped, but the index still moves on.
                 index++;
-                htmlType = oReport.GetHtmlBuffer(index, out strFile);
+                htmlType = oReport.GetHtmlBuffer(index, out oBuffer);
             }
 
-            return sHTml;
+            return sHtml;
         }
 
         #region Web Form Designer generated code
